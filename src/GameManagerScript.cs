@@ -1,0 +1,50 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Story intro screen; Continue1 hides the intro box, text, black overlay and button.
+/// </summary>
+public class GameManagerScript : MonoBehaviour {
+
+    public GameObject textBox;
+    public GameObject storyText;
+    public GameObject Black;
+    Image superblack;
+    Text suptertext;
+    Image superimage;
+    public GameObject button;
+
+
+    string firstText = string.Empty;
+
+    void Start () {
+        suptertext = storyText.GetComponent<Text>();
+
+        superimage = textBox.GetComponent<Image>();
+        superblack = Black.GetComponent<Image>();
+    }
+
+    void FixedUpdate() {
+        if (Input.GetMouseButtonDown(0)) {
+        }
+    }
+
+    public void Continue1() {
+        superimage.enabled = false;
+        suptertext.enabled = false;
+        superblack.enabled = false;
+        button.SetActive(false);
+    }
+
+    /// <summary>
+    /// Hides the intro after 5 seconds, if something starts it as a coroutine.
+    /// </summary>
+    IEnumerator DisableText() {
+
+        yield return new WaitForSeconds(5f);
+        Continue1();
+
+    }
+
+}
