@@ -23,6 +23,7 @@ public class GameManagerScript : MonoBehaviour {
 
         superimage = textBox.GetComponent<Image>();
         superblack = Black.GetComponent<Image>();
+        StartCoroutine(DisableText());
     }
 
     void FixedUpdate() {
@@ -38,7 +39,7 @@ public class GameManagerScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Hides the intro after 5 seconds, if something starts it as a coroutine.
+    /// Hides the intro after 5 seconds; Start starts it as a coroutine.
     /// </summary>
     IEnumerator DisableText() {
 

@@ -131,6 +131,9 @@ public class PlayerController : MonoBehaviour {
 
         float h = Input.GetAxisRaw ("Horizontal");
 
+        if (h > 0 && !facingRight || h < 0 && facingRight)
+            Flip ();
+
         // Force is added only while below max speed in the held direction; reversing direction is
         // always allowed because the product is negative.
         if (h * playerRigidbody.velocity.x < _maxSpeed)
