@@ -233,8 +233,9 @@ public class JobTests {
         Assert.Equal(player.transform.position.x, camera.x, 1);
         Assert.Equal(-10, camera.z);
         float near = GameObject.Find("Near background").transform.position.x, far = GameObject.Find("Far background").transform.position.x;
-        Assert.True(near < 0 && far < 0);
-        Assert.Equal(2 * near, far, 1);
+        // Each frame takes smoothing * deltaTime = 2% of the step, times the depth: 1 and 2.
+        Assert.Equal(-0.02f * camera.x, near, 3);
+        Assert.Equal(-0.04f * camera.x, far, 3);
     }
 
     [Fact]

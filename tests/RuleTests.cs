@@ -24,7 +24,7 @@ public class RuleTests {
     public void TheExtraJumpIsKatiesAfterALedgeOrInAJumpZone() {
         PlayerController player = Level();
         player._electronCounter = 5;
-        Play("jump", "20 wait", "jump", "5 wait");
+        Play("wait", "jump", "20 wait", "jump", "5 wait");
         Assert.False(player.isKatie);
         Assert.True(player.playerRigidbody.velocity.y < 0);
         Assert.False(Played("double jump"));

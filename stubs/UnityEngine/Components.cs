@@ -24,17 +24,16 @@ namespace UnityEngine {
         public void Play() => played.Add(clip);
     }
 
-    /// <summary>An orthographic 2D camera: a screen pixel maps to the world point under it.</summary>
+    /// <summary>An orthographic 2D camera, 10 units high on an 800x600 screen: a pixel maps to the world point under it.</summary>
     public class Camera : Behaviour {
-        public float orthographicSize = 5;
-        public int pixelWidth = 800, pixelHeight = 600;
+        private const float OrthographicSize = 5, PixelWidth = 800, PixelHeight = 600;
 
         public static Camera main => GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
 
         public Ray ScreenPointToRay(Vector3 pos) {
-            float unit = 2 * orthographicSize / pixelHeight;
+            float unit = 2 * OrthographicSize / PixelHeight;
             Vector3 c = transform.position;
-            return new Ray(new Vector3(c.x + (pos.x - pixelWidth / 2f) * unit, c.y + (pos.y - pixelHeight / 2f) * unit, c.z), new Vector3(0, 0, 1));
+            return new Ray(new Vector3(c.x + (pos.x - PixelWidth / 2) * unit, c.y + (pos.y - PixelHeight / 2) * unit, c.z));
         }
     }
 }

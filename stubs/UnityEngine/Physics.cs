@@ -4,23 +4,23 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine {
-    /// <summary>A dynamic body moves by its velocity under gravity; a kinematic one only where scripts put it.</summary>
+    /// <summary>A dynamic body of unit mass moves by its velocity under gravity; a kinematic one only where
+    /// scripts put it.</summary>
     public class Rigidbody2D : Component {
         public Vector2 velocity;
         public bool isKinematic;
-        public float gravityScale = 1, mass = 1;
+        public float gravityScale = 1;
 
-        /// <summary>A force over mass, acting for one fixed step.</summary>
+        /// <summary>A force over the unit mass, acting for one fixed step.</summary>
         public void AddForce(Vector2 force) {
-            if (!isKinematic) velocity += force / mass * Time.deltaTime;
+            if (!isKinematic) velocity += force * Time.deltaTime;
         }
     }
 
     public class Collider2D : Behaviour {
         public bool isTrigger;
-        public Vector2 offset;
         internal virtual Vector2 extents => Vector2.zero;
-        internal Vector2 center => (Vector2)transform.position + offset;
+        internal Vector2 center => transform.position;
     }
 
     public class BoxCollider2D : Collider2D {
@@ -54,7 +54,7 @@ namespace UnityEngine {
     }
 
     public static class Physics2D {
-        public static Vector2 gravity = new Vector2(0, -9.81f);
+        private static readonly Vector2 Gravity = new Vector2(0, -9.81f);
         private const float Skin = 0.01f, GroundFriction = 0.8f;
         private static readonly HashSet<(Collider2D, Collider2D)> _ignored = new HashSet<(Collider2D, Collider2D)>();
         private static HashSet<(Collider2D, Collider2D)> _contacts = new HashSet<(Collider2D, Collider2D)>();
@@ -97,7 +97,7 @@ namespace UnityEngine {
         internal static void Step() {
             foreach (Rigidbody2D body in Engine.objects.Where(o => o.activeSelf).Select(o => o.GetComponent<Rigidbody2D>()).Where(b => b != null)) {
                 if (body.isKinematic) continue;
-                body.velocity += gravity * body.gravityScale * Time.deltaTime;
+                body.velocity += Gravity * body.gravityScale * Time.deltaTime;
                 body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
             }
             List<Collider2D> colliders = Colliders(~0).ToList();
