@@ -37,12 +37,12 @@ public static class Program {
     /// <summary>Runs one input line; false, with nothing run, when it cannot be read.</summary>
     public static bool Play(string line) {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        int frames = 1, i = 0;
+        int frames, i = 0;
         if (words.Length > 0 && int.TryParse(words[0], out frames)) i = 1; else frames = 1;
         if (i == words.Length || frames < 1) return false;
         float horizontal = 0;
         var presses = new List<string>();
-        var clicks = new List<Action>();
+        var actions = new List<Action>();
         for (; i < words.Length; i++) {
             switch (words[i]) {
                 case "wait": break;
@@ -53,7 +53,7 @@ public static class Program {
                 case "fire":
                     if (i + 2 >= words.Length || !float.TryParse(words[i + 1], out float x) || !float.TryParse(words[i + 2], out float y)) return false;
                     Vector3 mouse = new Vector3(x, y, 0);
-                    clicks.Add(() => Input.mousePosition = mouse);
+                    actions.Add(() => Input.mousePosition = mouse);
                     presses.Add("Fire1");
                     i += 2;
                     break;
@@ -61,13 +61,13 @@ public static class Program {
                     GameObject button = i + 1 < words.Length ? GameObject.Find(words[i + 1]) : null;
                     if (button == null || words[i] == "click" && !Handlers.ContainsKey(button.name)) return false;
                     string method = words[i] == "hover" ? "HoverOverButton" : words[i] == "unhover" ? "UnHoverButton" : Handlers[button.name];
-                    clicks.Add(() => Press(method, button));
+                    actions.Add(() => Press(method, button));
                     i++;
                     break;
                 default: return false;
             }
         }
-        clicks.ForEach(click => click());
+        actions.ForEach(action => action());
         Input.SetAxis("Horizontal", horizontal);
         for (int frame = 0; frame < frames && !Application.quitRequested; frame++) {
             if (frame == 0) presses.ForEach(Input.Press);
