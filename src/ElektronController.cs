@@ -186,6 +186,8 @@ public class ElektronController : MonoBehaviour
 
     public void Fire()
     {
+        // A return timer left from an earlier shot must not steer this one.
+        StopAllCoroutines();
         _wasShotByPlayer = true;
         _isFollowingPlayer = false;
         _isBeingFired = false;
@@ -209,6 +211,7 @@ public class ElektronController : MonoBehaviour
 
     public void EnemyFire()
     {
+        StopAllCoroutines();
         _wasShotByPlayer = false;
         _isFollowingEnemy = false;
         _isBeingFired = false;

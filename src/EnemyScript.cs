@@ -130,12 +130,12 @@ public class EnemyScript : MonoBehaviour {
                 float patroleDirection = 0f;
                 //If the enemy is anywhere in the patrole offset, change the direction of it, so it does not overshoot the player
                 //area and give sudden changes to the game as it will make it most likely feel unfair towards the player
-                if(CalcDistBetweenVectors(transform.position, rightPatrolePosition) <= patrolePositionOffset ||
-                    CalcDistBetweenVectors(transform.position, leftPatrolePosition) <= patrolePositionOffset) {
-                    // The flip happens on every frame spent inside the offset, so if a frame's
-                    // step is shorter than the offset band the enemy can flip twice and keep
-                    // heading the same way.
-                    facingRight = !facingRight;
+                if(CalcDistBetweenVectors(transform.position, rightPatrolePosition) <= patrolePositionOffset) {
+                    // Turning toward the centre, not flipping, so frames spent inside the band
+                    // cannot turn the enemy back out again.
+                    facingRight = false;
+                } else if(CalcDistBetweenVectors(transform.position, leftPatrolePosition) <= patrolePositionOffset) {
+                    facingRight = true;
                 } if(facingRight) {
                     patroleDirection = 1f;
                 } else {

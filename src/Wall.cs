@@ -16,13 +16,13 @@ public class Wall : MonoBehaviour {
         _audioSource = gameObject.AddComponent<AudioSource>();
         _audioSource.playOnAwake = false;
 
-        // Only a rotation of exactly 0 or 270 sets a bounce direction; any other angle leaves it
-        // at zero and the bounce force does nothing.
+        // Only a rotation of 0 or 270 sets a bounce direction (270 rounded, as it reads back
+        // inexact); any other angle leaves it at zero and the bounce force does nothing.
         if(transform.eulerAngles.z == 0) {
             _bounceDirection = Vector2.left;
         }
 
-        if(transform.eulerAngles.z == 270) {
+        if(Mathf.Round(transform.eulerAngles.z) == 270) {
             _bounceDirection = Vector2.up;
         }
     }

@@ -153,8 +153,12 @@ public class JobTests {
         Assert.Equal(EnemyScript.enemyStates.SHOOT, enemy.enemyState);
         Play(FireAt(enemy.transform.position.x, 0.5f), "20 wait");
         Assert.Equal(7, player._electronCounter);
-        Play("120 wait");
+        for (int i = 0; i < 120 && player.electronStack.Count < 8; i++) Play("wait");
         Assert.True(Played("enemy shot"));
+        Assert.Equal(8, player._electronCounter);
+        // Fired again at once, within a second of the enemy's shot, it still comes back to the player.
+        Play(FireAt(player.transform.position.x, 6), "100 wait");
+        Assert.Equal(8, player.electronStack.Count);
         Assert.Equal(8, player._electronCounter);
     }
 

@@ -64,6 +64,11 @@ public class RuleTests {
         MoveTo(player, 33, 0.5f);
         Play("50 wait");
         Assert.Equal(EnemyScript.enemyStates.PATROLE, enemy.enemyState);
+        // Deeper in the turn band at a patrol end than one step, it turns back once and leaves it.
+        float end = Field<Vector3>(enemy, "startPosition").x + enemy.patroleDistance / 2;
+        MoveTo(enemy, end - 0.25f, 0.5f);
+        Play("20 wait");
+        Assert.True(enemy.transform.position.x < end - 1);
         MoveTo(player, 36, 1.5f);
         bool jumped = false;
         for (int i = 0; i < 60; i++) {

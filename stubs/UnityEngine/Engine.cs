@@ -17,7 +17,7 @@ namespace UnityEngine {
         internal static string pendingScene;
         private static float _time;
         private static readonly HashSet<MonoBehaviour> _awoken = new HashSet<MonoBehaviour>(), _started = new HashSet<MonoBehaviour>();
-        private static List<(IEnumerator routine, float resume)> _coroutines = new List<(IEnumerator, float)>();
+        private static List<(MonoBehaviour owner, IEnumerator routine, float resume)> _coroutines = new List<(MonoBehaviour, IEnumerator, float)>();
 
         public static void LoadScene(string name) {
             objects.Clear();
@@ -36,9 +36,9 @@ namespace UnityEngine {
             Physics2D.Step();
             foreach (MonoBehaviour b in Behaviours()) Call(b, "Update");
             _time += Time.deltaTime;
-            List<(IEnumerator routine, float resume)> waiting = _coroutines;
+            List<(MonoBehaviour owner, IEnumerator routine, float resume)> waiting = _coroutines;
             _coroutines = waiting.Where(c => c.resume > _time + 1e-4f).ToList();
-            foreach (var c in waiting.Where(c => c.resume <= _time + 1e-4f)) StartCoroutine(c.routine);
+            foreach (var c in waiting.Where(c => c.resume <= _time + 1e-4f)) StartCoroutine(c.owner, c.routine);
             foreach (MonoBehaviour b in Behaviours()) Call(b, "LateUpdate");
             Input.EndFrame();
             if (pendingScene != null) {
@@ -55,9 +55,11 @@ namespace UnityEngine {
         }
 
         /// <summary>Runs a coroutine up to its next yield.</summary>
-        internal static void StartCoroutine(IEnumerator routine) {
-            if (routine.MoveNext()) _coroutines.Add((routine, _time + (routine.Current is WaitForSeconds w ? w.seconds : Time.deltaTime)));
+        internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine) {
+            if (routine.MoveNext()) _coroutines.Add((owner, routine, _time + (routine.Current is WaitForSeconds w ? w.seconds : Time.deltaTime)));
         }
+
+        internal static void StopAllCoroutines(MonoBehaviour owner) => _coroutines.RemoveAll(c => c.owner == owner);
 
         /// <summary>Sends a message to every script on the object, private methods too.</summary>
         internal static void Send(GameObject target, string message, object argument) {

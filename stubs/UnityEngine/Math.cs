@@ -53,6 +53,7 @@ namespace UnityEngine {
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static float Abs(float f) => Math.Abs(f);
+        public static float Round(float f) => (float)Math.Round(f);
         public static float Sign(float f) => f >= 0 ? 1 : -1;
     }
 }

@@ -79,7 +79,8 @@ namespace UnityEngine {
     }
 
     public class MonoBehaviour : Behaviour {
-        public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(routine);
+        public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
     }
 
     /// <summary>Position follows the parent, so a child such as a groundCheck moves with its body.</summary>
