@@ -10,19 +10,19 @@ public class GameManagerScript : MonoBehaviour {
     public GameObject textBox;
     public GameObject storyText;
     public GameObject Black;
-    Image superblack;
-    Text suptertext;
-    Image superimage;
+    Image blackImage;
+    Text storyTextLabel;
+    Image textBoxImage;
     public GameObject button;
 
 
     string firstText = string.Empty;
 
     void Start () {
-        suptertext = storyText.GetComponent<Text>();
+        storyTextLabel = storyText.GetComponent<Text>();
 
-        superimage = textBox.GetComponent<Image>();
-        superblack = Black.GetComponent<Image>();
+        textBoxImage = textBox.GetComponent<Image>();
+        blackImage = Black.GetComponent<Image>();
         StartCoroutine(DisableText());
     }
 
@@ -32,9 +32,9 @@ public class GameManagerScript : MonoBehaviour {
     }
 
     public void Continue1() {
-        superimage.enabled = false;
-        suptertext.enabled = false;
-        superblack.enabled = false;
+        textBoxImage.enabled = false;
+        storyTextLabel.enabled = false;
+        blackImage.enabled = false;
         button.SetActive(false);
     }
 
