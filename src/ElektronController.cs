@@ -95,7 +95,7 @@ public class ElektronController : MonoBehaviour
                 transform.Rotate(0, 0, _electronRotationSpeed * _followDistance);
                 transform.position = new Vector2(_target.transform.position.x, _target.transform.position.y);
                 transform.Translate(new Vector2(0, 0.81f));
-                transform.Rotate(0, 0, (90) * Time.deltaTime);
+                transform.Rotate(0, 0, 90 * Time.deltaTime);
             }
 
         }else if (_isBeingFired)
@@ -121,7 +121,7 @@ public class ElektronController : MonoBehaviour
             transform.Rotate(0, 0, _electronRotationSpeed * _enemyFollowDistance);
             transform.position = new Vector2(_enemy.transform.position.x, _enemy.transform.position.y);
             transform.Translate(new Vector2(0, 0.81f));
-            transform.Rotate(0, 0, (90) * Time.deltaTime);
+            transform.Rotate(0, 0, 90 * Time.deltaTime);
         }
     }
 
@@ -197,15 +197,14 @@ public class ElektronController : MonoBehaviour
 
         // For the first 0.1 s of flight the collider is still off.
         StartCoroutine(WaitTimeForShooting());
-        Ray resultRay = Camera.main.ScreenPointToRay(Input.mousePosition);
-        _firePoint = resultRay.origin;
+        _firePoint = Camera.main.ScreenPointToRay(Input.mousePosition).origin;
         // Only x and y of the ray origin are used; z is forced to 0 so the aim stays in the 2D
         // plane.
         _vec3FirePoint = new Vector3(_firePoint.x, _firePoint.y, 0f);
         Vector2 direction = (_vec3FirePoint - this.transform.position).normalized;
         // Velocity is zeroed first so launch speed does not depend on earlier motion.
         _rigidbody.velocity = Vector2.zero;
-        _rigidbody.AddForce((direction * _fireForce));
+        _rigidbody.AddForce(direction * _fireForce);
         StartCoroutine(WaitTimeForReturn());
     }
 
@@ -226,7 +225,7 @@ public class ElektronController : MonoBehaviour
         _vec3FirePoint = new Vector3(_target.transform.position.x, _target.transform.position.y, 0f);
         Vector2 direction = (_vec3FirePoint - this.transform.position).normalized;
         _rigidbody.velocity = Vector2.zero;
-        _rigidbody.AddForce((direction * _fireForce));
+        _rigidbody.AddForce(direction * _fireForce);
         StartCoroutine(WaitTimeForReturnEnemy());
 
     }

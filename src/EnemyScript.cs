@@ -103,7 +103,7 @@ public class EnemyScript : MonoBehaviour {
     // Update is called once per frame
     void Update() {
         //Grounded state check that is handled by circle overlap
-        isGrounded = Physics2D.OverlapCircle((Vector2)groundCheck.position, m_GroundRadius, m_WhatIsGround);
+        isGrounded = Physics2D.OverlapCircle(groundCheck.position, m_GroundRadius, m_WhatIsGround);
         anim.SetBool("Grounded", isGrounded);
         anim.SetFloat("vSpeed", rBody.velocity.y);
 
@@ -201,10 +201,9 @@ public class EnemyScript : MonoBehaviour {
                     //If the electron stack still has something in the the, then pop it out and fire it
                     if(_electronStack.Count != 0) {
                         //Get electron from stack, then remove it, then shoot
-                        ElektronController tempElectronWhileFiring = _electronStack.Pop();
                         // The popped electron is no longer tracked by the enemy; firing it is left
                         // to ElektronController.
-                        tempElectronWhileFiring.EnemyFire();
+                        _electronStack.Pop().EnemyFire();
                         PlaySomeSound(_enemyShootingSound);
                     }
                     // Reset even with an empty stack, though with no ammo lastShot is not
@@ -241,8 +240,7 @@ public class EnemyScript : MonoBehaviour {
                 //Shooting logic just like with the shoot state
                 if(lastShot >= timeBetweenShots) {
                     if(_electronStack.Count != 0) {
-                        ElektronController tempEnemyShootingElectron = _electronStack.Pop();
-                        tempEnemyShootingElectron.EnemyFire();
+                        _electronStack.Pop().EnemyFire();
                         PlaySomeSound(_enemyShootingSound);
                     }
                     lastShot = 0;
