@@ -195,7 +195,7 @@ public class EnemyScript : MonoBehaviour {
                     rBody.velocity = new Vector2(patroleDirection * followSpeed, rBody.velocity.y);
                 }
                 //Once the state has been changed to shoot, the velocity should stop everything
-                rBody.velocity = new Vector2(0, 0);
+                rBody.velocity = Vector2.zero;
                 //The time since the last shot is tracked constantly, so the timer has to reach the time between shots
                 if(lastShot >= timeBetweenShots) {
                     //If the electron stack still has something in the the, then pop it out and fire it
@@ -236,7 +236,7 @@ public class EnemyScript : MonoBehaviour {
                     return;
                 }
                 //Other wise keep standing around look at the character until time has passed usually, it rarely changes state after it has spotted the player either way
-                rBody.velocity = new Vector2(0.0f, 0.0f);
+                rBody.velocity = Vector2.zero;
                 //Shooting logic just like with the shoot state
                 if(lastShot >= timeBetweenShots) {
                     if(_electronStack.Count != 0) {
