@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static JobTests;
+using static GameplayTests;
 
-/// <summary>The rules and branches that the jobs rest on.</summary>
+/// <summary>The rules and branches that the gameplay rests on.</summary>
 public class RuleTests {
 
     [Fact]

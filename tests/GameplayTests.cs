@@ -7,8 +7,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job of JOBS.md, played on the example's scenes with its typed input.</summary>
-public class JobTests {
+/// <summary>One test for each thing the game does, played on the example's scenes with its typed input.</summary>
+public class GameplayTests {
 
     internal static PlayerController Level(string scene = "Level_1") {
         Program.Start(scene);
@@ -57,7 +57,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J1_TheAxisMovesThePlayerAtMostFiveAndTurnsIt() {
+    public void TheAxisMovesThePlayerAtMostFiveAndTurnsIt() {
         PlayerController player = Level();
         Play("10 right");
         Assert.Equal(1, player.transform.position.x, 2);
@@ -68,7 +68,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J2_KatieJumpsOnTheGroundAndOnceMoreInTheAir() {
+    public void KatieJumpsOnTheGroundAndOnceMoreInTheAir() {
         PlayerController player = Level();
         Play("jump", "10 wait");
         Assert.True(player.transform.position.y > 1.5f);
@@ -78,7 +78,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J3_GSwitchesTheFormAndTellsTheAnimator() {
+    public void GSwitchesTheFormAndTellsTheAnimator() {
         PlayerController player = WithFour();
         Animator animator = player.GetComponent<Animator>();
         Assert.True(animator.GetBool("Grounded"));
@@ -94,7 +94,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J4_ACollectedElectronIsCountedAndTrailsOrOrbits() {
+    public void ACollectedElectronIsCountedAndTrailsOrOrbits() {
         PlayerController player = Level();
         Play("25 right");
         Assert.Equal(2, player._electronCounter);
@@ -110,7 +110,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J5_AndrewShootsAtTheMouseAndTheElectronComesBackUncounted() {
+    public void AndrewShootsAtTheMouseAndTheElectronComesBackUncounted() {
         PlayerController player = WithFour();
         Play("g", "100 wait", FireAt(player.transform.position.x, 6), "wait");
         ElektronController shot = Electrons().First(e => e._wasShotByPlayer);
@@ -124,7 +124,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J6_AnElectronThatHitsAnEnemyOrbitsItAndLowersTheCount() {
+    public void AnElectronThatHitsAnEnemyOrbitsItAndLowersTheCount() {
         PlayerController player = WithEight();
         EnemyScript cylinder = Get<EnemyScript>("Cylinder");
         MoveTo(player, 51, 0.5f);
@@ -143,7 +143,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J7_TheEnemyFollowsStopsAndFiresBackWhatItCaught() {
+    public void TheEnemyFollowsStopsAndFiresBackWhatItCaught() {
         PlayerController player = WithEight();
         EnemyScript enemy = Get<EnemyScript>("Enemy");
         MoveTo(player, 38.5f, 0.5f);
@@ -163,7 +163,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J8_AWallLetsItsFormThroughAndBouncesTheOther() {
+    public void AWallLetsItsFormThroughAndBouncesTheOther() {
         PlayerController player = WithFour();
         MoveTo(player, 20.5f, 0.5f);
         Play("g", "20 right");
@@ -180,7 +180,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J9_TheAndrewSwitchFillsKatieUpToTheMaximum() {
+    public void TheAndrewSwitchFillsKatieUpToTheMaximum() {
         PlayerController player = WithFour();
         int electrons = Electrons().Length;
         player.maxElectrons = 4;
@@ -199,7 +199,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J10_ZonesSetTheRespawnKillAndChangeLevel() {
+    public void ZonesSetTheRespawnKillAndChangeLevel() {
         PlayerController player = Level();
         MoveTo(player, -6, 0.5f);
         Play("wait");
@@ -218,7 +218,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J11_TheHudShowsTheCountOrTheAnimatedFour() {
+    public void TheHudShowsTheCountOrTheAnimatedFour() {
         PlayerController player = Level();
         UIController hud = Get<UIController>("HUD");
         Play("25 right");
@@ -230,7 +230,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J12_J13_TheCameraFollowsAndTheBackgroundsMoveByDepth() {
+    public void TheCameraFollowsAndTheBackgroundsMoveByDepth() {
         PlayerController player = Level();
         Play("30 right", "100 wait");
         Vector3 camera = Camera.main.transform.position;
@@ -243,7 +243,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J14_TheMainMenuButtons() {
+    public void TheMainMenuButtons() {
         Program.Start("MainMenu");
         Image start = Get<Image>("Start");
         Play("hover Start");
@@ -267,7 +267,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J15_TheIntroHidesOnContinueOrAfterFiveSeconds() {
+    public void TheIntroHidesOnContinueOrAfterFiveSeconds() {
         Level();
         GameManagerScript intro = Get<GameManagerScript>("GameManager");
         Play("245 wait");
@@ -282,7 +282,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J16_DecorationsSpinAndTheLightFollows() {
+    public void DecorationsSpinAndTheLightFollows() {
         PlayerController player = Level();
         Play("50 right");
         Assert.Equal(90, GameObject.Find("Proton").transform.eulerAngles.z, 1);
@@ -291,7 +291,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J17_TheSineTableIsFilledOnce() {
+    public void TheSineTableIsFilledOnce() {
         TablaSenoCoseno.initSenCos();
         float[] sines = TablaSenoCoseno.SenArray;
         TablaSenoCoseno.initSenCos();
